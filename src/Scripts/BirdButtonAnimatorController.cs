@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BirdButtonAnimatorController : MonoBehaviour
+{
+    public void setSelected(bool selected)
+    {
+        GetComponent<Animator>().SetBool("isSelected", selected);
+    }
+}

@@ -41,6 +41,7 @@ public class AdHandler : MonoBehaviour
         Transform player = Instantiate(player_prefab);
         player.position = new Vector3(player_prefab.position.x, Camera.main.transform.position.y - 3f, player_prefab.position.z);
         player.GetComponent<PlayerController>().rope = ropeHandler;
+        player.GetComponent<PlayerController>().adHandler = this;
         this.handler.player = player.gameObject;
         handler.player.GetComponent<SpriteRenderer>().sprite = LogicHandler.instance.player_sprites[PlayerPrefs.GetInt("TexIndex")];
         this.obshandler.player = player.GetComponent<PlayerController>();

@@ -69,7 +69,8 @@ public class GameTests
         var y = Bird.position.y;
         Play("release", "wait 10");
         Assert.Equal(y, Bird.position.y);
-        Play("press 270 330", "wait 10");
+        Play("press 270 365", "wait 20");
+        Assert.True(Bird.position.y > y + 0.2f);
         Assert.Empty(All<RopeDestroyer>());
     }
 

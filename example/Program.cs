@@ -45,7 +45,11 @@ public static class Program
             case "click":
                 var button = Find<Button>(a[1]);
                 if (button == null) Console.WriteLine("No button " + a[1] + " is shown.");
-                else button.onClick();
+                else
+                {
+                    button.onClick();
+                    Engine.Step();
+                }
                 break;
             case "volume":
                 Find<Slider>("Volume").value = float.Parse(a[1]);

@@ -165,7 +165,7 @@ public class GameTests
     public void Shop()
     {
         Start("MaxBird", 2);
-        Play("click Shop", "wait 1", "press 270 900", "wait 1");
+        Play("click Shop", "press 270 900", "wait 1");
         Assert.Equal("ShowUp", Get<Animator>("ShopPanel").state);
         Assert.Empty(All<RopeDestroyer>());
         Play("click Bird2", "click Back", "wait 1");

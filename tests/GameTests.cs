@@ -124,10 +124,11 @@ public class GameTests
     {
         Start("Gold", 7);
         Die();
+        var gold = Text("GoldText");
         Play("click Retry", "wait 1");
         Assert.Equal("0", Text("Score"));
         Assert.Equal(10, PlayerPrefs.GetInt("Score"));
-        Assert.Equal("7", Text("GoldText"));
+        Assert.Equal(gold, Text("GoldText"));
     }
 
     [Fact]

@@ -209,7 +209,7 @@ public class GameTests
     [Fact]
     public void Pause()
     {
-        Play("press 270 900", "wait 10", "focus off", "release", "wait 1", "press 270 900", "wait 10");
+        Play("press 270 900", "wait 10", "focus off", "pause on", "pause off", "focus on", "release", "wait 1", "press 270 900", "wait 10");
         Assert.True(Shown("PausedPanel"));
         Assert.Equal(0, Time.timeScale);
         Assert.Empty(All<RopeDestroyer>());

@@ -142,6 +142,6 @@ public class LogicHandler : MonoBehaviour
     }
     void OnApplicationPause(bool pauseStatus)
     {
-        isPaused = pauseStatus;
+        if (pauseStatus && started) isPaused = true;
     }
 }

@@ -19,7 +19,7 @@ public class UIManager : MonoBehaviour
     }
     public void shutDownPanel()
     {
-        if ((DownButtonPanel as Image).isActiveAndEnabled)
+        if (DownButtonPanel.isActiveAndEnabled)
             StartCoroutine(shutdownpanel(DownButtonPanel.transform));
     }
     public void DisplayPausedPanel()
@@ -30,7 +30,7 @@ public class UIManager : MonoBehaviour
     public void DisplayDeathPanel()
     {
         best.text = "" + PlayerPrefs.GetInt("Score");
-        if (!(panel as Image).isActiveAndEnabled)
+        if (!panel.isActiveAndEnabled)
         {
             panel.gameObject.SetActive(true);
             StartCoroutine(display(panel));
@@ -71,7 +71,7 @@ public class UIManager : MonoBehaviour
     {
         for (float i = 0; i < 0.4f; i += 2 * Time.deltaTime)
         {
-            panel.color = new Vector4(0, 0, 0, (i));
+            panel.color = new Vector4(0, 0, 0, i);
             yield return null;
         }
     }

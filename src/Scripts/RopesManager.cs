@@ -39,12 +39,11 @@ public class RopesManager : MonoBehaviour
     void createRope()
     {
         _controller = player.GetComponent<PlayerController>();
-        Transform prefab_instance = prefab.GetComponent<Transform>();
-        prefab_instance.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        prefab_instance.position = new Vector3(prefab_instance.position.x, prefab_instance.position.y, -1);
+        prefab.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        prefab.position = new Vector3(prefab.position.x, prefab.position.y, -1);
         prefab.GetComponentInChildren<RopeHandler>().player_position = player.transform;
         prefab.GetComponent<RopeDestroyer>().player = _controller;
-        Instantiate(prefab, prefab_instance.position, Quaternion.identity);
+        Instantiate(prefab, prefab.position, Quaternion.identity);
         _controller.setRope();
         rope_count++;
     }

@@ -24,13 +24,13 @@ public class GoldHandler : MonoBehaviour
         display.text = total_gold.ToString();
         shop_display.text = total_gold.ToString();
         PlayerPrefs.SetInt("Gold", this.total_gold);
-        shop_button_text.text = (handler.getMaxBird() < 12) ? current_bird_price.ToString() : "---";
+        shop_button_text.text = (handler.getMaxBird() < bird_prices.Length) ? current_bird_price.ToString() : "---";
     }
     public void BuyBird()
     {
         if (total_gold - current_bird_price >= 0)
         {
-            if (handler.getMaxBird() < 12)
+            if (handler.getMaxBird() < bird_prices.Length)
             {
                 total_gold -= current_bird_price;
                 current_bird_price = bird_prices[handler.getMaxBird()];
